@@ -1,0 +1,7 @@
+namespace Wa.Api
+{
+    public class SIELWIGOLE
+    {
+        public string LookupValue = (@"SOFTWARE\Google\Update\Clients\");
+    }
+}
