@@ -40,7 +40,7 @@ namespace Wa.Api
         private string _version;
         private string _revision;
         private DownloadItem _downloads;
-        [JsonProperty("channels")]
+        [JsonProperty("channel")]
         public string Channel
         {
             get { return _channel; }

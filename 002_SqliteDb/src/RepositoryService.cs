@@ -14,7 +14,9 @@ namespace Sqlite.Db
         private SqlSugarClient GetInstance()
         {
             var dbClient = new DbClient();
-            return dbClient.GetInstance();
+            var client = dbClient.GetInstance();
+            client.CodeFirst.InitTables<TEntity>();
+            return client;
         }
 
         /// <summary>
