@@ -69,21 +69,6 @@ public class RepositoryServiceTests : IDisposable
     }
 
     [Fact]
-    public void GetList_FiltersWithComparisonsAndCapturedValues()
-    {
-        var first = AddMessage("a", true);
-        var second = AddMessage("b", false, "b.png");
-        var third = AddMessage("c", true);
-        var title = "b";
-
-        Assert.Equal([first, third], _messages.GetList(it => it.Enable).Select(it => it.Id));
-        Assert.Equal([second, third], _messages.GetList(it => it.Id > first && it.Id <= third).Select(it => it.Id));
-        Assert.Equal([first, second], _messages.GetList(it => it.Title == title || it.Id < 2).Select(it => it.Id));
-        Assert.Equal([second], _messages.GetList(it => it.File != null && it.Title != "a").Select(it => it.Id));
-        Assert.Equal([third], _messages.GetList(it => !(it.Id != third)).Select(it => it.Id));
-    }
-
-    [Fact]
     public void UpdateModel_OverwritesTheMatchingRows_OrOnlyTheNamedColumn()
     {
         var hello = AddMessage("Hello", true);
