@@ -31,6 +31,27 @@ public class BrowserTests
     }
 
     [Fact]
+    public void WaApi_CacheNameKeepsThePageDataForTheNextStart()
+    {
+        var value = Guid.NewGuid().ToString();
+        var first = new WaApi("wa-api-test");
+        first.Start(StubPage);
+        first.Driver.ExecuteScript("localStorage.setItem('session', arguments[0])", value);
+        first.Quit();
+
+        var second = new WaApi("wa-api-test");
+        second.Start(StubPage);
+        try
+        {
+            Assert.Equal(value, second.Driver.ExecuteScript("return localStorage.getItem('session')"));
+        }
+        finally
+        {
+            second.Quit();
+        }
+    }
+
+    [Fact]
     public void WaApi_StartRethrowsWhenThePageHasNoApp()
     {
         var api = new WaApi();

@@ -35,7 +35,11 @@ namespace Wa.Api
             //设置是否显示“受控制浏览器”
             _options.AddAdditionalOption("useAutomationExtension", false);
 
+            // Incognito saves nothing to the profile, so it is left out when a cacheName keeps the session
+            if (string.IsNullOrEmpty(cacheName))
+            {
             	_options.AddArguments("--incognito");
+            }
                 _options.AddArguments("--disable-infobars");
             	_options.AddArguments("--disable-extensions");
 
