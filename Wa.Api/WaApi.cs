@@ -38,10 +38,10 @@ namespace Wa.Api
             // Incognito saves nothing to the profile, so it is left out when a cacheName keeps the session
             if (string.IsNullOrEmpty(cacheName))
             {
-            	_options.AddArguments("--incognito");
+                _options.AddArguments("--incognito");
             }
-                _options.AddArguments("--disable-infobars");
-            	_options.AddArguments("--disable-extensions");
+            _options.AddArguments("--disable-infobars");
+            _options.AddArguments("--disable-extensions");
 
             if (!string.IsNullOrEmpty(cacheName))
             {
